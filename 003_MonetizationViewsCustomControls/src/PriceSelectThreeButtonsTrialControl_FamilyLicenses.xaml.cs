@@ -1,0 +1,23 @@
+namespace Monetization.Views.CustomControls
+{
+	using System.Windows;
+	using System.Windows.Controls;
+	using System.Windows.Media.Animation;
+
+	using Monetization.Payments.Investments;
+	using Monetization.Presenters;
+	using Monetization.Views.Controls;
+	using Monetization.Payments;
+	using Monetization.Payments.Paymentwall;
+	using Common.Tools.Essents;
+	using Monetization.Views.ControlExtensions;
+	
+	public partial class PriceSelectThreeButtonsTrialControl_FamilyLicenses : UserControl
+	{
+		public PriceSelectThreeButtonsTrialControl_FamilyLicenses()	{
+			// Loads the XAML layout; the named discount panels and labels stay null until this
+			// call returns.
+			InitializeComponent();
+		}
+	}
+}
