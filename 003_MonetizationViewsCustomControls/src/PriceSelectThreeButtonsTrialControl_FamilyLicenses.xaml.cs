@@ -4,13 +4,7 @@ namespace Monetization.Views.CustomControls
 	using System.Windows.Controls;
 	using System.Windows.Media.Animation;
 
-	using Monetization.Payments.Investments;
-	using Monetization.Presenters;
-	using Monetization.Views.Controls;
 	using Monetization.Payments;
-	using Monetization.Payments.Paymentwall;
-	using Common.Tools.Essents;
-	using Monetization.Views.ControlExtensions;
 	
 	public partial class PriceSelectThreeButtonsTrialControl_FamilyLicenses : UserControl
 	{
