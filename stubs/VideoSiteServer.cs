@@ -20,7 +20,7 @@ namespace VideoSiteStub
         private const string PlayerScriptPath = "/s/player/3f2a9c1d/player_ias.vflset/en_US/base.js";
 
         private readonly HttpListener _listener = new HttpListener();
-        private readonly string _folder = Path.GetDirectoryName(typeof(VideoSiteServer).Assembly.Location);
+        private readonly string _folder = AppDomain.CurrentDomain.BaseDirectory;
         private readonly JArray _catalogue;
 
         /// <summary>

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
-using YoutubeDiagnosticTool;
-
 namespace YoutubeContentLinksExtractor
 {
     /// <summary>

@@ -1,0 +1,10 @@
+namespace YoutubeContentLinksExtractor.Enums
+{
+    /// <summary>
+    /// The site that a content info comes from.
+    /// </summary>
+    public enum SiteID
+    {
+        Youtube
+    }
+}
