@@ -175,6 +175,7 @@ namespace YoutubeContentLinksExtractor.Services
             }
 
             DecipherTimestamp = FirstMatch(_patterns.Timestamp, script);
+            _logger?.LogInfo($"Signature timestamp {DecipherTimestamp}");
 
             string nFunctionCode = null;
             var nFunctionName = FirstMatch(new[] { _patterns.NCipherNameFunc }, script);
