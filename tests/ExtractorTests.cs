@@ -9,6 +9,7 @@ using YoutubeContentLinksExtractor;
 using YoutubeContentLinksExtractor.Models;
 using YoutubeContentLinksExtractor.Models.YoutubeVideoExtractor.Qualities;
 using YoutubeContentLinksExtractor.NDecipher;
+using YoutubeContentLinksExtractor.Tools;
 
 namespace Tests
 {
@@ -131,6 +132,15 @@ namespace Tests
             Assert.Equal(new[] { "d" }, patterns.Assets);
             Assert.Equal(new[] { "e" }, patterns.Timestamp);
             Assert.Equal("f g h j", $"{patterns.NCipherArguments} {patterns.NCipherBody} {patterns.NCipherNameFunc} {patterns.BaseJs}");
+        }
+
+        [Fact]
+        public void PercentDecodingKeepsAnEncodedPlusAndReadsALiteralPlusAsSpace()
+        {
+            var text = "";
+
+            Assert.True(HexOperations.fromUTF8toString("s%3Da%2Bb+c", ref text));
+            Assert.Equal("s=a+b c", text);
         }
 
         [Theory]

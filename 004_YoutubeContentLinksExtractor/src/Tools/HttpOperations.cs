@@ -13,8 +13,8 @@ namespace YoutubeContentLinksExtractor.Tools
     public static class HexOperations
     {
         /// <summary>
-        /// On success str receives the percent-decoded text with '+' turned into spaces; on failure
-        /// it is left unchanged. Null input returns false.
+        /// On success str receives the percent-decoded text, a literal '+' read as a space and an
+        /// encoded one kept; on failure it is left unchanged. Null input returns false.
         /// </summary>
         public static bool fromUTF8toString(string hexCode, ref string str)
         {
@@ -22,8 +22,7 @@ namespace YoutubeContentLinksExtractor.Tools
                 return false;
             try
             {
-                str = System.Uri.UnescapeDataString(hexCode);
-                str = str.Replace('+', ' ');
+                str = System.Uri.UnescapeDataString(hexCode.Replace('+', ' '));
             }
             catch
             {

@@ -65,7 +65,7 @@ namespace YoutubeContentLinksExtractor.Tools
         }
 
         /// <summary>
-        /// The lookup is done outside the lock. The lock is taken on the type, so it is shared with
+        /// The lookup is done inside the lock. The lock is taken on the type, so it is shared with
         /// every HttpState instance.
         /// </summary>
         private CookieContainer GetCookieContainerPerThread()
@@ -78,9 +78,9 @@ namespace YoutubeContentLinksExtractor.Tools
                 {
                     _cookieContainer.Add(currentManagedThreadId, new CookieContainer());
                 }
-            }
 
-            return _cookieContainer[currentManagedThreadId];
+                return _cookieContainer[currentManagedThreadId];
+            }
         }
 
         public CookieContainer Cookie => GetCookieContainerPerThread();
