@@ -33,8 +33,8 @@ namespace YoutubeContentLinksExtractor.Models.YoutubeVideoExtractor
 
 		protected bool Equals(YoutubeTrackEntity other)
 		{
-			// Differing segmented-stream flags make otherwise identical tracks unequal.
-			if (IsDash != other.IsDash) return false;
+			// Differing segmented-stream or protected flags make otherwise identical tracks unequal.
+			if (IsDash != other.IsDash || IsProtected != other.IsProtected) return false;
 
 			// Quality is matched by Itag alone, so tracks with the same itag but a differing
 			// format or label still compare equal.
