@@ -139,22 +139,22 @@ namespace YoutubeContentLinksExtractor.Tools
         /// </summary>
         private static void SetHeadersToWebRequest(HttpWebRequest request, WebHeaderCollection collection)
         {
-            foreach (string _ in collection)
+            foreach (string header in collection)
             {
-                switch (_)
+                switch (header)
                 {
-                    case "Accept": request.Accept = collection[_]; break;
-                    case "Connection": request.Connection = collection[_]; break;
-                    case "Content-Length": request.ContentLength = long.Parse(collection[_]); break;
-                    case "Content-Type": request.ContentType = collection[_]; break;
-                    case "Date": request.Date = DateTime.Parse(collection[_]); break;
-                    case "Expect": request.Expect = collection[_]; break;
-                    case "Host": request.Host = collection[_]; break;
-                    case "If-Modified-Since": request.IfModifiedSince = DateTime.Parse(collection[_]); break;
-                    case "Referer": request.Referer = collection[_]; break;
-                    case "Transfer-Encoding": request.TransferEncoding = collection[_]; break;
-                    case "User-Agent": request.UserAgent = collection[_]; break;
-                    default: request.Headers[_] = collection[_]; break;
+                    case "Accept": request.Accept = collection[header]; break;
+                    case "Connection": request.Connection = collection[header]; break;
+                    case "Content-Length": request.ContentLength = long.Parse(collection[header]); break;
+                    case "Content-Type": request.ContentType = collection[header]; break;
+                    case "Date": request.Date = DateTime.Parse(collection[header]); break;
+                    case "Expect": request.Expect = collection[header]; break;
+                    case "Host": request.Host = collection[header]; break;
+                    case "If-Modified-Since": request.IfModifiedSince = DateTime.Parse(collection[header]); break;
+                    case "Referer": request.Referer = collection[header]; break;
+                    case "Transfer-Encoding": request.TransferEncoding = collection[header]; break;
+                    case "User-Agent": request.UserAgent = collection[header]; break;
+                    default: request.Headers[header] = collection[header]; break;
                 }
             }
         }
